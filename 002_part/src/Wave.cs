@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Wave : MonoBehaviour {
+
+	public float floorDuration;
+	public float maxScale;
+	public float magnitude;
+}
