@@ -12,7 +12,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		internal static List<GameObject> scene = new List<GameObject>();
+		internal static List<GameObject> scene = new();
 		internal static KeyCode[] keys = new KeyCode[0];
 		internal static int frame;
 
@@ -86,7 +86,7 @@ namespace UnityEngine
 				var n = (Component)c.MemberwiseClone();
 				n.gameObject = g;
 				if (n is MeshRenderer r) r.material = new Material { color = r.material.color };
-				if (n is MonoBehaviour b) (b.awake, b.started, b.timers) = (false, false, new List<(float, int, IEnumerator, string)>());
+				if (n is MonoBehaviour b) (b.awake, b.started, b.timers) = (false, false, new());
 				g.components.Add(n);
 				map[c] = n;
 			}
@@ -111,7 +111,7 @@ namespace UnityEngine
 
 	public class GameObject : Object
 	{
-		internal List<Component> components = new List<Component>();
+		internal List<Component> components = new();
 		public bool activeSelf { get; internal set; } = true;
 		public bool activeInHierarchy => activeSelf && !dead && (!transform.parent || transform.parent.gameObject.activeInHierarchy);
 		public Transform transform => (Transform)components[0];
@@ -157,7 +157,7 @@ namespace UnityEngine
 	{
 		public Vector3 localPosition;
 		public Vector3 localScale = Vector3.one;
-		internal List<Transform> children = new List<Transform>();
+		internal List<Transform> children = new();
 		Transform p;
 
 		public Transform parent
@@ -185,7 +185,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Component
 	{
 		internal bool awake, started;
-		internal List<(float due, int frame, IEnumerator routine, string method)> timers = new List<(float, int, IEnumerator, string)>();
+		internal List<(float due, int frame, IEnumerator routine, string method)> timers = new();
 
 		internal object Call(string method)
 		{
@@ -218,7 +218,7 @@ namespace UnityEngine
 
 	public class MeshRenderer : Component
 	{
-		public Material material = new Material();
+		public Material material = new();
 	}
 
 	public class Material
@@ -270,7 +270,6 @@ namespace UnityEngine
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-		public static Vector3 operator *(float d, Vector3 a) => a * d;
 		public static float Distance(Vector3 a, Vector3 b) => MathF.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
 	}
@@ -299,7 +298,6 @@ namespace UnityEngine
 	{
 		public Color color;
 		public float time;
-		public GradientColorKey(Color color, float time) => (this.color, this.time) = (color, time);
 	}
 
 	public class Gradient
