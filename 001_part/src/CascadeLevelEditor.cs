@@ -77,8 +77,7 @@ public class CascadeLevelEditor : MonoBehaviour
 	public void Build()
 	{
 		DeleteChildren();
-		// The top pixel row is never read, so a texture of height N yields N-1 rows of tiles.
-		for (int y = 0; y < tex.height - 1; y++)
+		for (int y = 0; y < tex.height; y++)
 		{
 			for (int x = 0; x < tex.width; x++)
 			{				
@@ -109,7 +108,7 @@ public class CascadeLevelEditor : MonoBehaviour
 			}
 		}
 		//prefabs
-		for (int y = 0; y < tex.height - 1; y++)
+		for (int y = 0; y < tex.height; y++)
 		{
 			for (int x = 0; x < tex.width; x++)
 			{

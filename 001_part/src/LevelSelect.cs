@@ -27,11 +27,10 @@ public class LevelSelect : MonoBehaviour
 	{
 		if (Input.anyKey)
 		{
-			for (int i = 0; i < buttons.Length; i++)
+			for (int i = 0; i < buttons.Length && i < levelTextures.Length; i++)
 			{
 				if (Input.GetKeyDown(buttons[i]))
 				{
-					// A key pressed beyond the length of levelTextures throws an index error.
 					instance.levelEditor.tex = levelTextures[i];
 					instance.levelEditor.Build();
 					
