@@ -17,12 +17,12 @@ public static class Example
 		for (string line; (line = Console.ReadLine()) != null; )
 		{
 			var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Append("1").ToArray();
-			var keys = new KeyCode[0];
+			KeyCode[] keys = [];
 			var gm = GameObject.Find("GameManager").GetComponent<GameManager>();
 			switch (w[0])
 			{
-				case var n when n.Length == 1 && char.IsDigit(n[0]) && n != "0": keys = new[] { KeyCode.Alpha1 + n[0] - '1' }; break;
-				case "r": keys = new[] { KeyCode.R }; break;
+				case var n when n.Length == 1 && n[0] > '0' && n[0] <= '9': keys = [KeyCode.Alpha1 + n[0] - '1']; break;
+				case "r": keys = [KeyCode.R]; break;
 				case "next": LevelSelect.NextLevel(); break;
 				case "short": ScreenShake.Short(float.Parse(w[1])); break;
 				case "medium": ScreenShake.Medium(float.Parse(w[1])); break;
@@ -87,7 +87,7 @@ public static class Example
 		(wave.maxScale, wave.magnitude, wave.floorDuration) = (3, 1, 1);
 		var collider = g.AddComponent<Collider>();
 		foreach (var r in GameObject.Find("Level").transform.GetComponentsInChildren<WaveReciever>())
-			if (Vector3.Distance(new Vector3(r.transform.position.x, 0, r.transform.position.z), g.transform.position) < wave.maxScale)
+			if (Vector3.Distance(r.transform.position - Vector3.up * r.transform.position.y, g.transform.position) < wave.maxScale)
 				r.OnTriggerEnter(collider);
 	}
 }

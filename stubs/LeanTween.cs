@@ -1,6 +1,5 @@
-// Stand-in for LeanTween, which no registry serves: a small working replacement with the calls the
-// scripts make. Tweens move on by Time.deltaTime each frame, driven by a LeanTween behaviour that the
-// first call puts into the scene.
+// Stand-in for LeanTween, which no registry serves: a small working replacement. Tweens move on by
+// Time.deltaTime each frame, driven by a LeanTween behaviour that the first call puts into the scene.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,7 +27,7 @@ public class LeanTween : MonoBehaviour
 {
 	static int count;
 	static LeanTween driver;
-	static List<LTDescr> tweens = new List<LTDescr>();
+	static List<LTDescr> tweens = new();
 
 	public static LTDescr move(GameObject gameObject, Vector3 to, float seconds) => Add(gameObject, to, seconds, false);
 	public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float seconds) => Add(gameObject, to, seconds, true);
@@ -41,21 +40,19 @@ public class LeanTween : MonoBehaviour
 			driver = new GameObject("~LeanTween").AddComponent<LeanTween>();
 			tweens.Clear();
 		}
-		var d = new LTDescr { id = ++count, target = gameObject, local = local, to = to, seconds = seconds };
-		d.from = local ? gameObject.transform.localPosition : gameObject.transform.position;
-		tweens.Add(d);
-		return d;
+		var t = gameObject.transform;
+		tweens.Add(new LTDescr { id = ++count, target = gameObject, local = local, from = local ? t.localPosition : t.position, to = to, seconds = seconds });
+		return tweens[^1];
 	}
 
 	void Update()
 	{
 		foreach (var d in tweens.ToList())
 		{
-			d.passed += Time.deltaTime;
-			float t = d.seconds > 0 ? Math.Min(1, d.passed / d.seconds) : 1;
+			float t = Math.Min(1, (d.passed += Time.deltaTime) / d.seconds);
 			if (!d.target || t >= 1) tweens.Remove(d);
 			if (!d.target) continue;
-			var p = t >= 1 ? d.to : d.from + (d.to - d.from) * Ease(d.ease, t);
+			var p = t < 1 ? d.from + (d.to - d.from) * Ease(d.ease, t) : d.to;
 			if (d.local) d.target.transform.localPosition = p;
 			else d.target.transform.position = p;
 		}
@@ -63,13 +60,9 @@ public class LeanTween : MonoBehaviour
 
 	static float Ease(LeanTweenType ease, float t)
 	{
+		float s = 1.70158f * 1.525f, u = 2 * t - 2, w = MathF.Sin((20 * t - 11.125f) * 2 * MathF.PI / 4.5f) / 2;
 		if (ease == LeanTweenType.easeInOutBack)
-		{
-			float s = 1.70158f * 1.525f;
-			t *= 2;
-			return t < 1 ? t * t * ((s + 1) * t - s) / 2 : ((t - 2) * (t - 2) * ((s + 1) * (t - 2) + s) + 2) / 2;
-		}
-		float c = 2 * MathF.PI / 4.5f, w = MathF.Sin((20 * t - 11.125f) * c) / 2;
+			return t < 0.5f ? 2 * t * t * ((s + 1) * 2 * t - s) : (u * u * ((s + 1) * u + s) + 2) / 2;
 		return t < 0.5f ? -MathF.Pow(2, 20 * t - 10) * w : MathF.Pow(2, 10 - 20 * t) * w + 1;
 	}
 }

@@ -3,18 +3,19 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using StbImageSharp;
+using static System.FormattableString;
 
 namespace UnityEngine
 {
 	public static class Engine
 	{
 		internal static List<GameObject> scene = new();
-		internal static KeyCode[] keys = new KeyCode[0];
+		internal static KeyCode[] keys = [];
 		internal static int frame;
+		internal const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		// One frame of the player loop with the keys pressed in it.
 		public static void Frame(params KeyCode[] pressed)
@@ -23,16 +24,12 @@ namespace UnityEngine
 			frame++;
 			Wake();
 			foreach (var b in Live()) b.Call("Update");
-			Wake();
 			foreach (var b in Live()) b.RunTimers();
 			Wake();
 		}
 
 		// Empties the scene, as loading a new scene does.
-		public static void Clear()
-		{
-			foreach (var g in scene.ToList()) Object.DestroyImmediate(g);
-		}
+		public static void Clear() => scene.ToList().ForEach(Object.DestroyImmediate);
 
 		static List<MonoBehaviour> Live() => scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
 
@@ -46,7 +43,7 @@ namespace UnityEngine
 					b.Call("Awake");
 					b.Call("OnEnable");
 				}
-				foreach (var b in fresh.Where(b => !b.started && b && b.gameObject.activeInHierarchy))
+				foreach (var b in fresh.Where(b => !b.started && b.live))
 				{
 					b.started = true;
 					if (b.Call("Start") is IEnumerator routine) b.StartCoroutine(routine);
@@ -68,9 +65,8 @@ namespace UnityEngine
 			var copy = Copy(original, map);
 			copy.name += "(Clone)";
 			foreach (var b in map.Values.OfType<MonoBehaviour>())
-				for (var t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-					foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (f.GetValue(b) is Object o && map.TryGetValue(o, out var c)) f.SetValue(b, c);
+				foreach (var f in b.GetType().GetFields(Engine.any))
+					if (f.GetValue(b) is Object o && map.TryGetValue(o, out var c)) f.SetValue(b, c);
 			return copy;
 		}
 
@@ -113,7 +109,7 @@ namespace UnityEngine
 	{
 		internal List<Component> components = new();
 		public bool activeSelf { get; internal set; } = true;
-		public bool activeInHierarchy => activeSelf && !dead && (!transform.parent || transform.parent.gameObject.activeInHierarchy);
+		public bool activeInHierarchy => activeSelf && (!transform.parent || transform.parent.gameObject.activeInHierarchy);
 		public Transform transform => (Transform)components[0];
 		public GameObject gameObject => this;
 
@@ -166,8 +162,7 @@ namespace UnityEngine
 			set
 			{
 				p?.children.Remove(this);
-				p = value;
-				p?.children.Add(this);
+				(p = value)?.children.Add(this);
 			}
 		}
 
@@ -185,19 +180,19 @@ namespace UnityEngine
 	public class MonoBehaviour : Component
 	{
 		internal bool awake, started;
+		internal bool live => this && gameObject.activeInHierarchy;
 		internal List<(float due, int frame, IEnumerator routine, string method)> timers = new();
 
 		internal object Call(string method)
 		{
-			if (!this || !gameObject.activeInHierarchy) return null;
-			return GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+			return !live ? null : GetType().GetMethod(method, Engine.any)?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
 		}
 
 		internal void RunTimers()
 		{
 			foreach (var t in timers.ToList())
 			{
-				if (!timers.Contains(t) || t.frame == Engine.frame || t.due > Time.realtimeSinceStartup || !this || !gameObject.activeInHierarchy) continue;
+				if (!timers.Contains(t) || t.frame == Engine.frame || t.due > Time.realtimeSinceStartup || !live) continue;
 				timers.Remove(t);
 				if (t.routine != null) StartCoroutine(t.routine);
 				else Call(t.method);
@@ -248,7 +243,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random random = new System.Random();
+		static System.Random random = new();
 		public static int seed { set => random = new System.Random(value); }
 		public static float value => random.Next(0x1000001) / (float)0x1000000;
 		public static float Range(float min, float max) => min + (max - min) * value;
@@ -270,8 +265,12 @@ namespace UnityEngine
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-		public static float Distance(Vector3 a, Vector3 b) => MathF.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
+		public static float Distance(Vector3 a, Vector3 b)
+		{
+			var d = a - b;
+			return MathF.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
+		}
+		public override string ToString() => Invariant($"({x:F2}, {y:F2}, {z:F2})");
 	}
 
 	public struct Color
@@ -291,7 +290,7 @@ namespace UnityEngine
 			h = (h / 6 + 1) % 1;
 		}
 
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+		public override string ToString() => Invariant($"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})");
 	}
 
 	public struct GradientColorKey
@@ -334,11 +333,9 @@ namespace UnityEngine
 		{
 			var image = ImageResult.FromMemory(data, ColorComponents.RedGreenBlueAlpha);
 			(width, height, pixels) = (image.Width, image.Height, new Color[image.Width * image.Height]);
+			var d = image.Data.Select(c => c / 255f).ToArray();
 			for (int i = 0; i < pixels.Length; i++)
-			{
-				var d = image.Data;
-				pixels[(height - 1 - i / width) * width + i % width] = new Color(d[i * 4] / 255f, d[i * 4 + 1] / 255f, d[i * 4 + 2] / 255f, d[i * 4 + 3] / 255f);
-			}
+				pixels[(height - 1 - i / width) * width + i % width] = new Color(d[i * 4], d[i * 4 + 1], d[i * 4 + 2], d[i * 4 + 3]);
 			return true;
 		}
 	}
