@@ -43,7 +43,7 @@ namespace UnityEngine
 					b.Call("Awake");
 					b.Call("OnEnable");
 				}
-				foreach (var b in fresh.Where(b => !b.started && b.live))
+				foreach (var b in fresh.Where(b => b.live))
 				{
 					b.started = true;
 					if (b.Call("Start") is IEnumerator routine) b.StartCoroutine(routine);
