@@ -1,4 +1,4 @@
-// The start: plays the engine's part. It builds the scene from the level images, as a scene file
+// Plays the engine's part. It builds the scene from the level images, as a scene file
 // would, then runs one frame of the player loop after each command read from standard input.
 using System;
 using System.IO;
